@@ -416,7 +416,7 @@ public class CowPathWalker : MonoBehaviour
 		
 		
 		handleStateChange();
-		
+		handLookTime();
 		
 		if(handleInvalidBreak())
 			return;
