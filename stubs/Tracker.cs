@@ -23,7 +23,7 @@ public class TrackableBehaviour : MonoBehaviour
 	public enum Status { UNKNOWN, UNDEFINED, NOT_FOUND, DETECTED, TRACKED }
 
 	public int ID;
-	public Status status = Status.UNKNOWN;
+	Status status = Status.UNKNOWN;
 	List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
 	public void RegisterTrackableEventHandler(ITrackableEventHandler handler) { handlers.Add(handler); }
