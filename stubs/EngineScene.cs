@@ -249,7 +249,7 @@ namespace UnityEngine
 	// Linear between its keys and held at the ends.
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
+		Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public float Evaluate(float t)
 		{
