@@ -374,17 +374,15 @@ public class SceneTests
 		Assert.Contains(d.trackerHandler, d.tracker.handlers);
 		TapRegion("MI");
 		Press("1.75 L");
-		Frames(0.1f);
-		Color still = Control("Run").color;
-		Frames(0.2f);
-		Assert.Equal(still, Control("Run").color);
-
-		d.carton.SetStatus(TrackableBehaviour.Status.DETECTED);
-		Assert.True(Tine.hasTracking);
-		Frames(0.2f);
-		Color blink = Control("Run").color;
-		Frames(0.2f);
-		Assert.NotEqual(blink, Control("Run").color);
+		foreach (bool tracking in new[] { false, true })
+		{
+			d.carton.SetStatus(tracking ? TrackableBehaviour.Status.DETECTED : TrackableBehaviour.Status.NOT_FOUND);
+			Assert.Equal(tracking, Tine.hasTracking);
+			Frames(0.2f);
+			Color first = Control("Run").color;
+			Frames(0.2f);
+			Assert.Equal(tracking, !first.Equals(Control("Run").color));
+		}
 		d.carton.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
 		Assert.False(Tine.hasTracking);
 		d.carton.SetStatus(TrackableBehaviour.Status.TRACKED);
