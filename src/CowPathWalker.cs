@@ -665,8 +665,8 @@ public class CowPathWalker : MonoBehaviour
 		{
 			subdivpath.Add(path[disrim]);
 			// Neighbour points wrap around the closed loop: before the first point comes
-			// path[pLength-2], and after the end comes path[0].
-			Vector3[] pts = new Vector3[]{(disrim==0)?path[path.Length-2]:path[disrim-1],path[disrim],(disrim+2<pLength)?path[disrim+1]:path[0],(disrim+3<pLength)?path[disrim+2]:(disrim+1<pLength)?path[0]:path[1]};
+			// path[pLength-2], and after the end come path[0] and path[1].
+			Vector3[] pts = new Vector3[]{(disrim==0)?path[path.Length-2]:path[disrim-1],path[disrim],(disrim+2<pLength)?path[disrim+1]:path[0],(disrim+3<pLength)?path[disrim+2]:(disrim+2<pLength)?path[0]:path[1]};
 			// Adds three curve samples at quarter steps between path[i] and path[i+1].
 			subdivpath.Add(catmull(0.25f,pts[0],pts[1],pts[2],pts[3]));
 			subdivpath.Add(catmull(0.5f,pts[0],pts[1],pts[2],pts[3]));
