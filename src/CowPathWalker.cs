@@ -355,7 +355,7 @@ public class CowPathWalker : MonoBehaviour
 			if(!Idling)
 			{
 				Vector3 colliderCenter = pokeBody.bounds.center;
-				Ray gazeRay = new Ray(colliderCenter,tan);
+				Ray gazeRay = new Ray(colliderCenter,transform.parent.rotation*tan);
 				Debug.DrawRay(gazeRay.origin,gazeRay.direction*turnPrediction);
 			
 				RaycastHit hit;
@@ -715,7 +715,7 @@ public class CowPathWalker : MonoBehaviour
 			Vector3 pt1 = Evaluate(distance);
 			Vector3 pt2 = Evaluate(distance+fwidth);
 			
-			Vector3 yAxis = transform.parent.up;
+			Vector3 yAxis = Vector3.up;
 			
 			Debug.DrawRay(pt0,yAxis, Color.yellow);
 			Debug.DrawRay(pt2,yAxis, Color.yellow);
