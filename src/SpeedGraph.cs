@@ -90,4 +90,10 @@ public class SpeedGraph : MonoBehaviour {
 		
 		dispMesh.vertices=verts;
 	}
+	
+	// The mesh is HideAndDontSave and the material made at runtime, so neither goes with the scene.
+	void OnDestroy () {
+		Destroy(dispMesh);
+		Destroy(drawMat);
+	}
 }
