@@ -85,7 +85,11 @@ public class UISocialPost : MonoBehaviour {
 		WWW www = new WWW("file://" + path);
 		yield return www;
 		
+		// Each load makes a new texture, so the one it replaces is destroyed.
+		if(screenshot != null)
+			Destroy(screenshot);
 		screenshot = www.texture;
+		www.Dispose();
 	}
 	
 	void SocialPostWindow(int windowID)

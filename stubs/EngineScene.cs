@@ -19,7 +19,7 @@ namespace UnityEngine
 		internal bool destroyed;
 		internal virtual bool alive { get { return !destroyed; } }
 		public static implicit operator bool(Object o) { return o != null && o.alive; }
-		public static void Destroy(Object obj, float t) { Player.doomed.Add((obj, Time.time + t)); }
+		public static void Destroy(Object obj, float t = 0f) { Player.doomed.Add((obj, Time.time + t)); }
 	}
 
 	public class GameObject : Object
@@ -290,7 +290,7 @@ namespace UnityEngine
 	public class Font : Object { }
 
 	// Reads a file:// address at once; a readable PNG gives a texture of the size its header names.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public Texture2D texture;
 		public WWW(string url)
@@ -301,6 +301,7 @@ namespace UnityEngine
 			bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
 			texture = new Texture2D(png ? Big(b, 16) : 0, png ? Big(b, 20) : 0) { name = Path.GetFileName(path) };
 		}
+		public void Dispose() { }
 		static int Big(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
 	}
 
