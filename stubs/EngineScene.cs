@@ -290,7 +290,7 @@ namespace UnityEngine
 	public class Font : Object { }
 
 	// Reads a file:// address at once; a readable PNG gives a texture of the size its header names.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public Texture2D texture;
 		public WWW(string url)
