@@ -225,7 +225,7 @@ public class CowPathWalker : MonoBehaviour
 	
 		private float canQuipTime;
 		
-		private void handLookTime()
+		private void handleLookTime()
 		{
 			lookingTime-=Time.deltaTime;
 			// headLook follows the curve across the third quip's clip length and returns to zero
@@ -416,7 +416,7 @@ public class CowPathWalker : MonoBehaviour
 		
 		
 		handleStateChange();
-		handLookTime();
+		handleLookTime();
 		
 		if(handleInvalidBreak())
 			return;
@@ -456,8 +456,8 @@ public class CowPathWalker : MonoBehaviour
 
 				GameObject go = new GameObject("Temporary Sound");
 				AudioSource audioSrc = go.AddComponent<AudioSource>();
-				AudioClip citation = quips.active[q];
-				audioSrc.clip = citation;
+				AudioClip quipClip = quips.active[q];
+				audioSrc.clip = quipClip;
 				audioSrc.Play();
 				
 				
@@ -465,7 +465,7 @@ public class CowPathWalker : MonoBehaviour
 				// the main camera each frame.
 				quipAudio = go.transform;// temporary sound will be destroyed but quipAudio still points so we capture singular Point until clip ends.
 				
-				Destroy(go,citation.length);
+				Destroy(go,quipClip.length);
 				
 				string addQuip = QuipA;
 				
@@ -476,7 +476,7 @@ public class CowPathWalker : MonoBehaviour
 				
 				if(q==2)
 				{
-					lookingTime=citation.length;
+					lookingTime=quipClip.length;
 					isOnThirdQuip = true;
 				}
 				
@@ -610,7 +610,7 @@ public class CowPathWalker : MonoBehaviour
 	{
 		// Smooths the closed path with Catmull-Rom subdivision, then keeps a point only after more
 		// than distanceLimit of travel or a heading change above angleTolerance.
-		for(int discrim = 0;discrim < sItr; discrim++)
+		for(int pass = 0;pass < sItr; pass++)
 			path = subdividePath(path);
 		
 		System.Collections.Generic.List<Vector3> simp = new System.Collections.Generic.List<Vector3>();
@@ -621,10 +621,10 @@ public class CowPathWalker : MonoBehaviour
 	
 		simp.Add(start);
 		
-		for(int disrim = 1; disrim < pLength; disrim++)
+		for(int i = 1; i < pLength; i++)
 		{
-			Vector3 testPoint = path[disrim];
-			Vector3 testHeading = (path[(disrim+1<pLength)?disrim+1:pLength-1]-testPoint).normalized;
+			Vector3 testPoint = path[i];
+			Vector3 testHeading = (path[(i+1<pLength)?i+1:pLength-1]-testPoint).normalized;
 			bool needsSimp = false;
 			if(Vector3.Distance(start,testPoint) > distanceLimit)
 				needsSimp = true;
@@ -661,12 +661,12 @@ public class CowPathWalker : MonoBehaviour
 		Vector3 end = path[pLength-2]-path[pLength-1];
 		end+=path[pLength-1];
 		
-		for(int disrim = 0; disrim < pLength-1; disrim++)
+		for(int i = 0; i < pLength-1; i++)
 		{
-			subdivpath.Add(path[disrim]);
+			subdivpath.Add(path[i]);
 			// Neighbour points wrap around the closed loop: before the first point comes
 			// path[pLength-2], and after the end come path[0] and path[1].
-			Vector3[] pts = new Vector3[]{(disrim==0)?path[path.Length-2]:path[disrim-1],path[disrim],(disrim+2<pLength)?path[disrim+1]:path[0],(disrim+3<pLength)?path[disrim+2]:(disrim+2<pLength)?path[0]:path[1]};
+			Vector3[] pts = new Vector3[]{(i==0)?path[path.Length-2]:path[i-1],path[i],(i+2<pLength)?path[i+1]:path[0],(i+3<pLength)?path[i+2]:(i+2<pLength)?path[0]:path[1]};
 			// Adds three curve samples at quarter steps between path[i] and path[i+1].
 			subdivpath.Add(catmull(0.25f,pts[0],pts[1],pts[2],pts[3]));
 			subdivpath.Add(catmull(0.5f,pts[0],pts[1],pts[2],pts[3]));
