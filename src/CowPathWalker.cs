@@ -518,7 +518,7 @@ public class CowPathWalker : MonoBehaviour
 			for(int i = 1; i < sPts.Length; i++)
 			{
 				if(pathLength>0f)
-					Gizmos.color = Color.Lerp(Color.red,Color.green,Mathf.Repeat((lengthHints[i]/pathLength)*(float)points.Length,1f));
+					Gizmos.color = Color.Lerp(Color.red,Color.green,Mathf.Repeat((lengthHints[i]/pathLength)*points.Length,1f));
 				
 				Gizmos.DrawLine(transform.parent.TransformPoint(sPts[i]),transform.parent.TransformPoint(sPts[(i-1)]));
 			}
