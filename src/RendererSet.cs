@@ -13,14 +13,11 @@ public class RendererSet
 		{
 			// Resets every region to the shared inactive material, then gives only the chosen
 			// region the active one.
-			Material secondMat = inactive;
-			{
-			MI.sharedMaterial = secondMat;
-			NO.sharedMaterial = secondMat;
-			OS.sharedMaterial = secondMat;
-			SO.sharedMaterial = secondMat;
-			VE.sharedMaterial = secondMat;
-			}
+			MI.sharedMaterial = inactive;
+			NO.sharedMaterial = inactive;
+			OS.sharedMaterial = inactive;
+			SO.sharedMaterial = inactive;
+			VE.sharedMaterial = inactive;
 			
 			switch(Tine.region)
 			{
