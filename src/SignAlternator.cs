@@ -10,10 +10,7 @@ public class regionMats {
 	/// </summary>
 	public Material active {
 		get {
-		
-			Region r = Tine.region;
-			
-			switch (r){
+			switch (Tine.region){
 				case Region.MI:
 					return MI;
 	
