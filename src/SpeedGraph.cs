@@ -69,12 +69,12 @@ public class SpeedGraph : MonoBehaviour {
 		
 		Camera cam = Camera.main;
 		
-		Vector3 topLeft = cam.ViewportToWorldPoint(new Vector3(0,0,1));
-		Vector3 topRight = cam.ViewportToWorldPoint(new Vector3(1,0,1));
+		Vector3 bottomLeft = cam.ViewportToWorldPoint(new Vector3(0,0,1));
+		Vector3 bottomRight = cam.ViewportToWorldPoint(new Vector3(1,0,1));
 		
 		// Width is a quarter of the viewport at depth 1, and y is scaled by 10, so a 0.08 s frame
 		// plots 0.8 units high.
-		Matrix4x4 mat = Matrix4x4.TRS(topLeft,cam.transform.rotation,new Vector3((topLeft-topRight).magnitude*.25f, 10, 1));
+		Matrix4x4 mat = Matrix4x4.TRS(bottomLeft,cam.transform.rotation,new Vector3((bottomLeft-bottomRight).magnitude*.25f, 10, 1));
 		
 		Graphics.DrawMesh(dispMesh,mat,drawMat,0);
 		
