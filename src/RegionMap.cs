@@ -126,8 +126,8 @@ public class RegionMap : MonoBehaviour
 		// Combined bounds of all child renderers except those whose name contains "Plane", padded
 		// so the map fits with a margin.
 		Bounds combinedBounds = new Bounds(transform.position, Vector3.zero);
-		Renderer[] renderes = gameObject.GetComponentsInChildren<Renderer>();
-		foreach(Renderer childRender in renderes)
+		Renderer[] childRenderers = gameObject.GetComponentsInChildren<Renderer>();
+		foreach(Renderer childRender in childRenderers)
 		{
 			if(childRender.gameObject.name.Contains("Plane"))
 				continue;
